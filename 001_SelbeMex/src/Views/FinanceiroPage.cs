@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using SelbeMex.ViewModels;
+using SelbeMex.Views;
+
+namespace SelbeMex.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class FinanceiroPage : TabbedPage
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using SelbeMex.ViewModels;
+using SelbeMex.Views;
+using SelbeMex.Models;
+using System.ComponentModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SelbeMex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
+    {
+        
+    }
+}

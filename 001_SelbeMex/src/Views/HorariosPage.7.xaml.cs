@@ -1,0 +1,12 @@
+namespace SelbeMex.Views {
+    using System.ComponentModel;
+    using System.Diagnostics.CodeAnalysis;
+    using System.Runtime.CompilerServices;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    
+    
+    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class HorariosPage : global::Xamarin.Forms.TabbedPage, global::System.ComponentModel.INotifyPropertyChanged {
+    }
+}

@@ -1,0 +1,14 @@
+using System.ComponentModel;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using SelbeMex.ViewModels;
+using SelbeMex.Models;
+
+namespace SelbeMex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
+    {
+    }
+}

@@ -1,0 +1,35 @@
+using SelbeMex.DataBase;
+using SelbeMex.Models;
+using SelbeMex.ViewModels;
+using Plugin.Clipboard;
+using System;
+using System.ComponentModel;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SelbeMex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
+    {
+        public HorariosPage()
+        {
+            Relayout();
+
+            BindingContext = this;
+        }
+
+        void Relayout()
+        {
+            // Reloads the XAML on every call, so each update rebuilds the tabs from scratch.
+            InitializeComponent();
+
+            // Only "UpdateSchedules" messages whose sender is a HorariosPage trigger this rebuild.
+            MessagingCenter.Subscribe<HorariosPage>(this, "UpdateSchedules", (_) =>
+            {
+                Relayout();
+            });
+        }
+    }
+}
