@@ -6,17 +6,11 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FinanceiroPage : TabbedPage
     {
         private static readonly Color ListBackgroundColor = Color.FromRgb(250, 243, 246);
         private static readonly Color LoadingColor = Color.FromRgb(5, 44, 91);
-
-        public FinanceiroPage()
-        {
-            InitializeComponent();
-           
-        }
+        private CustomListView lvRegistrosVencidos, lvRegistrosVencer, lvRegistrosLiquidado;
 
         /// <summary>
         /// The view model is assigned before the tabs are built.
@@ -45,13 +39,13 @@ namespace SelbeMex.Views
             Shell.SetTitleView(this, titleGrid);
             BindingContext = new FinanceiroViewModel();
 
-            lvRegistrosVencidos = CreateList("FinanceiroListVencido", new DataTemplate(CreateVencidoItem));
+            lvRegistrosVencidos = CreateList("FinanceiroListVencido", new DataTemplate(new CobrancaCellTemplate { root = this }.LoadDataTemplate));
             Children.Add(CreateTab("VENCIDO", "emo_vencido", lvRegistrosVencidos));
 
-            lvRegistrosVencer = CreateList("FinanceiroListVencer", new DataTemplate(CreateVencerItem));
+            lvRegistrosVencer = CreateList("FinanceiroListVencer", new DataTemplate(new CobrancaCellTemplate { root = this }.LoadDataTemplate));
             Children.Add(CreateTab("A VENCER", "emo_vencer", lvRegistrosVencer));
 
-            lvRegistrosLiquidado = CreateList("FinanceiroListLiquidado", new DataTemplate(CreateLiquidadoItem));
+            lvRegistrosLiquidado = CreateList("FinanceiroListLiquidado", new DataTemplate(new CobrancaCellTemplate { root = this }.LoadDataTemplate));
             Children.Add(CreateTab("LIQUIDADAS", "emo_liquidado", lvRegistrosLiquidado));
         }
 

@@ -1,8 +1,5 @@
 using SelbeMex.Arguments;
-using SelbeMex.Components;
-using SelbeMex.Data;
-using SelbeMex.Functions;
-using SelbeMex.Model;
+using SelbeMex.Models;
 using SelbeMex.Util;
 using System;
 using System.IO;
@@ -11,13 +8,9 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FinanceiroPage : TabbedPage
 	{
-        MethodToolbox toolbox = new MethodToolbox();
         static string dbPath = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments), "appdb.db3");
-        StartAppResponse response;
-        bool cursoAluno;
         /// <summary>
         /// Runs on every appearance of the page, so the course check and response are refreshed
         /// each time. Being async void, callers cannot await it, and the fields may still be unset

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FinanceiroPage : TabbedPage
     {
         static readonly Color CorTitulo = Color.FromHex("#333F4F");
@@ -20,15 +19,6 @@ namespace SelbeMex.Views
         {
             InitializeComponent();
             this.Title = "Financeiro";
-        }
-
-        void CopiarLinhaDigitavel(object sender, EventArgs e)
-        {
-            // The sender's BindingContext is the Cobranca of the cell the button sits in. The cast
-            // throws if the handler is wired to anything other than a Button inside a Cobranca
-            // cell.
-            var item = (Cobranca)((Button)sender).BindingContext;
-            CrossClipboard.Current.SetText(item.LinhaDigitavel);
         }
 
         DataTemplate CriarTemplateCobranca()

@@ -10,6 +10,8 @@ namespace SelbeMex.Views
 	{
 		private sealed partial class CobrancaCellTemplate
 		{
+			internal FinanceiroPage root;
+
 			/// <summary>
 			/// Looks the key up in the page's own resources first, so a page-level entry overrides
 			/// an application-level one of the same key. If the page has no such entry, the

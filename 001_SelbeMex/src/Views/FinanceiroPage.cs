@@ -5,7 +5,6 @@ using SelbeMex.Views;
 
 namespace SelbeMex.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FinanceiroPage : TabbedPage
 	{
 	}

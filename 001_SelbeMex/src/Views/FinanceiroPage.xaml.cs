@@ -58,11 +58,6 @@ namespace SelbeMex.Views
             }
         }
 
-        protected override async void OnAppearing()
-        {
-            toolbox.ValidaConexao(this, this.BackgroundImage, Navigation, user);
-        }
-
         private void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             financeiro_clicado = new Financeiro();

@@ -1,6 +1,5 @@
-using SelbeMex.ModelsDAO;
 using SelbeMex.Services;
-using SelbeMex.Utils;
+using SelbeMex.Util;
 using SelbeMex.ViewModels;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -9,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
     {
     }

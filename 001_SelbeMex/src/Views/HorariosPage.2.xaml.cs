@@ -1,5 +1,4 @@
 using SelbeMex.ViewModels;
-using SelbeMex.ViewModels.horarios;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
     {
         private HorariosPage MyTabPage;
@@ -18,16 +16,6 @@ namespace SelbeMex.Views
         private ListView ListDiaSemana5;
         private ListView ListDiaSemana6;
         private ListView ListDiaSemana7;
-
-        public HorariosPage()
-        {
-            // Builds resources, title view and the six weekday tabs in code; the resources must be
-            // assigned before any child page looks up the style and font keys.
-            InitializeComponent();
-
-
-            NavigationPage.SetHasNavigationBar(this, false);
-        }
 
         private void InitializeComponent()
         {
@@ -76,12 +64,12 @@ namespace SelbeMex.Views
             Shell.SetTitleView(this, titleGrid);
 
             MyTabPage = this;
-            ListDiaSemana2 = AddDiaSemana("Seg", LoadDiaSemana2Template);
-            ListDiaSemana3 = AddDiaSemana("Ter", LoadDiaSemana3Template);
-            ListDiaSemana4 = AddDiaSemana("Qua", LoadDiaSemana4Template);
-            ListDiaSemana5 = AddDiaSemana("Qui", LoadDiaSemana5Template);
-            ListDiaSemana6 = AddDiaSemana("Sex", LoadDiaSemana6Template);
-            ListDiaSemana7 = AddDiaSemana("Sab", LoadDiaSemana7Template);
+            ListDiaSemana2 = AddDiaSemana("Seg", new HorarioCellTemplate().LoadDataTemplate);
+            ListDiaSemana3 = AddDiaSemana("Ter", new HorarioCellTemplate().LoadDataTemplate);
+            ListDiaSemana4 = AddDiaSemana("Qua", new HorarioCellTemplate().LoadDataTemplate);
+            ListDiaSemana5 = AddDiaSemana("Qui", new HorarioCellTemplate().LoadDataTemplate);
+            ListDiaSemana6 = AddDiaSemana("Sex", new HorarioCellTemplate().LoadDataTemplate);
+            ListDiaSemana7 = AddDiaSemana("Sab", new HorarioCellTemplate().LoadDataTemplate);
         }
 
         /// <summary>
@@ -101,20 +89,5 @@ namespace SelbeMex.Views
             return list;
         }
 
-
-
-        #region INotifyPropertyChanged Implementation
-
-        /// <summary>
-        /// Hides the PropertyChanged inherited from BindableObject; bindings on this page listen to
-        /// the base event, not this one.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected void OnPropertyChanged(string name)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
-        }
-
-        #endregion
     }
 }

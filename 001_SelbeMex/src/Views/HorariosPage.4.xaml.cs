@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
     {
         

@@ -6,24 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HorariosPage : Xamarin.Forms.TabbedPage, INotifyPropertyChanged
     {
-        /// <summary>
-        /// Declared with new so that INotifyPropertyChanged is implemented explicitly on this page;
-        /// it hides the event inherited from the Forms base class, so bindings that watch the base
-        /// event are not raised by OnPropertyChanged here.
-        /// </summary>
-        public event PropertyChangedEventHandler PropertyChanged;
-        public void OnPropertyChanged(string propertyName)
-        {
-            // Checking for no subscribers avoids a null invocation when nothing is listening.
-            if (PropertyChanged != null)
-            {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
-
         /// <summary>
         /// Builds one ViewCell per timetable row: column 0 holds the times or the no-class picture,
         /// column 1 holds subject, room and teacher in three rows.

@@ -1,4 +1,3 @@
-using SelbeMex.Helpers;
 using SelbeMex.ViewModels;
 using System.ComponentModel;
 using Xamarin.Forms;
@@ -7,22 +6,8 @@ using TabbedPage = Xamarin.Forms.TabbedPage;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
     {
-        private DisciplinasVM viewModel;
-
-        public HorariosPage()
-        {
-            InitializeComponent();
-            // The view model is created before it is assigned as the BindingContext, so bindings
-            // resolve against an instance that already has its data store.
-            viewModel = new DisciplinasVM(DependencyService.Get<IDataStore<Models.Disciplina>>());
-
-            this.BindingContext = viewModel;
-            Title = "HorÃ¡rios";
-        }
-
         /// <summary>
         /// Looks in this page's resources first, then the application's. It returns null when
         /// neither has the key, so the casts at the call sites give a null style or font family

@@ -6,7 +6,6 @@ namespace SelbeMex.Views {
     using Xamarin.Forms.Xaml;
     
     
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class HorariosPage : global::Xamarin.Forms.TabbedPage, global::System.ComponentModel.INotifyPropertyChanged {
     }
 }

@@ -159,8 +159,8 @@ namespace SelbeMex.Views
                 // Only "aviso" and "sun" are registered, so only these two can be found by name in
                 // this cell. The other children are reachable only through the grid.
                 NameScope.SetNameScope(viewCell, nameScope);
-                nameScope.RegisterName("aviso", aviso);
-                nameScope.RegisterName("sun", sun);
+                ((INameScope)nameScope).RegisterName("aviso", aviso);
+                ((INameScope)nameScope).RegisterName("sun", sun);
                 viewCell.View = grid;
                 return viewCell;
             }

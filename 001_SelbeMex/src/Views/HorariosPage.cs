@@ -1,4 +1,3 @@
-using SelbeMex.DataBase;
 using SelbeMex.Models;
 using SelbeMex.ViewModels;
 using Plugin.Clipboard;
@@ -10,16 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SelbeMex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class HorariosPage : TabbedPage, INotifyPropertyChanged
     {
-        public HorariosPage()
-        {
-            Relayout();
-
-            BindingContext = this;
-        }
-
         void Relayout()
         {
             // Reloads the XAML on every call, so each update rebuilds the tabs from scratch.

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace SelbeMex.Util
+{
+    public class CustomListView : ListView
+    {
+    }
+}

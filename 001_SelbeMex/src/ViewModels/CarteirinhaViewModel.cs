@@ -1,0 +1,7 @@
+namespace SelbeMex.ViewModels
+{
+    public class CarteirinhaViewModel
+    {
+        public bool IsBusy { get; set; }
+    }
+}
