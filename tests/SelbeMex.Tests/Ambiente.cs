@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using SelbeMex.Models;
+using SelbeMex.Services;
+using Xamarin.Essentials;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SelbeMex.Tests
+{
+    /// <summary>
+    /// One temporary HOME (with its Documents folder, where the app keeps appdb.db3) for the test
+    /// run; each test starts from an empty database and a connected phone.
+    /// </summary>
+    public static class Ambiente
+    {
+        [ModuleInitializer]
+        internal static void Iniciar()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "selbemex-testes-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", home);
+            Environment.SetEnvironmentVariable("SELBEMEX_SERVIDOR", "http://127.0.0.1:9");
+        }
+
+        public static void Limpar()
+        {
+            var db = DbService.CriarTabelas();
+            db.DeleteAll<Usuario>();
+            db.DeleteAll<CursoAluno>();
+            db.DeleteAll<CarteiraEstudante>();
+            db.DeleteAll<LogSession>();
+            db.DeleteAll<FotoAluno>();
+            db.DeleteAll<Mensagem>();
+            db.DeleteAll<FuncionalidadeMenu>();
+            db.DeleteAll<TopicosPorAlunoCurso>();
+            db.Dispose();
+            Connectivity.NetworkAccess = NetworkAccess.Internet;
+        }
+    }
+}
