@@ -313,6 +313,28 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        /// <summary>The app's private storage: a folder in the temporary directory.</summary>
+        sealed class ArmazenamentoApp : IIsolatedStorageFile
+        {
+            static readonly string raiz = Path.Combine(Path.GetTempPath(), "selbemex-armazenamento");
+
+            static string Caminho(string caminho) => Path.Combine(raiz, caminho);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Caminho(path)));
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Caminho(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Caminho(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Caminho(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access)
+                => Task.FromResult<Stream>(new FileStream(Caminho(path), mode, access));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+                => Task.FromResult<Stream>(new FileStream(Caminho(path), mode, access, share));
+        }
+
         sealed class ServicosPlataforma : IPlatformServices
         {
             static readonly HttpClient http = new HttpClient();
@@ -354,7 +376,7 @@ namespace Xamarin.Forms.Platform.Android
 
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new ArmazenamentoApp();
 
             public void OpenUriAction(Uri uri) => Console.WriteLine("[navegador] " + uri);
 
