@@ -41,6 +41,8 @@ namespace SelbeMex
 
             // Set last so the flyout header bindings read values that are already filled in.
             BindingContext = this;
+            // Binding the menu commands enables every entry again, so the features are applied after it.
+            SetUserMenu();
         }
 
 

@@ -315,7 +315,7 @@ namespace SelbeMex.Views
                     {
                         // With no active courses, the stored user row and both session keys are
                         // removed, so no partial login state remains.
-                        var userFalse = db.Table<UsuarioResponse>().Where(x => x.Matricula == user.Matricula).FirstOrDefault();
+                        var userFalse = db.Table<Usuario>().Where(x => x.Matricula == user.Matricula).FirstOrDefault();
 
 
                         if (userFalse != null)
