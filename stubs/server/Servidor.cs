@@ -16,6 +16,10 @@ namespace Universidade
 {
     public static class Servidor
     {
+        /// <summary>The data being served; what the server records is appended to Registros.</summary>
+        public static JsonNode Dados { get; private set; }
+        public static ConcurrentQueue<string> Registros { get; } = new ConcurrentQueue<string>();
+
         public static int Main(string[] args)
         {
             if (args.Length < 1)
@@ -33,7 +37,7 @@ namespace Universidade
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.UseUrls(endereco);
             var app = builder.Build();
-            var dados = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "dados.json")));
+            var dados = Dados = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "dados.json")));
             var tokens = new ConcurrentDictionary<string, string>();
             var alunos = dados["Alunos"].AsArray();
 
@@ -44,7 +48,11 @@ namespace Universidade
             string Texto(JsonNode no, string nome) => no.AsObject().FirstOrDefault(p => string.Equals(p.Key, nome, StringComparison.OrdinalIgnoreCase)).Value?.ToString();
             JsonNode Aluno(string matricula) => alunos.FirstOrDefault(a => (string)a["Matricula"] == matricula);
             IResult Json(JsonNode no) => Results.Content(no?.ToJsonString() ?? "null", "application/json");
-            void Imprimir(string linha) => Console.WriteLine("[servidor] " + linha);
+            void Imprimir(string linha)
+            {
+                Registros.Enqueue(linha);
+                Console.WriteLine("[servidor] " + linha);
+            }
             JsonNode Cursos(JsonNode aluno) => new JsonArray(aluno["Cursos"].AsArray().Where(c => (bool?)c["Ativo"] == true).Select(c => (JsonNode)new JsonObject
             {
                 ["CodEscola"] = (int)aluno["CodEscola"], ["CodAluno"] = (int)aluno["CodAluno"], ["Matricula"] = (string)aluno["Matricula"],

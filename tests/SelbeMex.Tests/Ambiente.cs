@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using Dispositivo;
 using SelbeMex.Models;
 using SelbeMex.Services;
 using Xamarin.Essentials;
@@ -11,8 +13,9 @@ using Xunit;
 namespace SelbeMex.Tests
 {
     /// <summary>
-    /// One temporary HOME (with its Documents folder, where the app keeps appdb.db3) for the test
-    /// run; each test starts from an empty database and a connected phone.
+    /// One temporary HOME (with its Documents folder, where the app keeps appdb.db3) and one
+    /// university server on loopback for the test run; each test starts from an empty database
+    /// and a connected phone.
     /// </summary>
     public static class Ambiente
     {
@@ -22,7 +25,9 @@ namespace SelbeMex.Tests
             var home = Path.Combine(Path.GetTempPath(), "selbemex-testes-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", home);
-            Environment.SetEnvironmentVariable("SELBEMEX_SERVIDOR", "http://127.0.0.1:9");
+            var servidor = Universidade.Servidor.Criar("http://127.0.0.1:0");
+            servidor.StartAsync().GetAwaiter().GetResult();
+            Environment.SetEnvironmentVariable("SELBEMEX_SERVIDOR", servidor.Urls.First());
         }
 
         public static void Limpar()
@@ -38,6 +43,16 @@ namespace SelbeMex.Tests
             db.DeleteAll<TopicosPorAlunoCurso>();
             db.Dispose();
             Connectivity.NetworkAccess = NetworkAccess.Internet;
+        }
+
+        /// <summary>Starts the app on the phone and logs in from the login page.</summary>
+        public static string Entrar(string matricula, string senha)
+        {
+            Limpar();
+            Aparelho.Ligar();
+            Aparelho.Comando("type matriculaEntry " + matricula);
+            Aparelho.Comando("type senhaEntry " + senha);
+            return Aparelho.Comando("tap ENTRAR");
         }
     }
 }

@@ -37,6 +37,7 @@ namespace SelbeMex.Tests
 
             Assert.IsType<AppShell>(Plataforma.App.MainPage);
             Assert.Contains("Menu, cabeçalho: Ana Souza | ENGENHARIA CIVIL | 2020001", tela);
+            Assert.Contains("log: 2020001 ACESSO LOGADO versão 2.3 Android - 11", Universidade.Servidor.Registros);
         }
     }
 }
