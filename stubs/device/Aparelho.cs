@@ -238,7 +238,8 @@ namespace Dispositivo
                 return;
             if (EhLista(e))
             {
-                tela.AppendLine($"{recuo}Lista {NomeLista(e, listas)}:");
+                var altura = ((VisualElement)e).HeightRequest;
+                tela.AppendLine($"{recuo}Lista {NomeLista(e, listas)}" + (altura > 0 ? $" (altura {altura})" : "") + ":");
                 var rows = e is ListView lv
                     ? ((ITemplatedItemsView<Cell>)lv).TemplatedItems.Cast<Cell>().Select(c => c is ViewCell vc ? (Element)vc.View : c).ToList()
                     : Visiveis(e).Skip(1).Where(x => x.Parent == null || x.Parent == e).ToList();
@@ -391,7 +392,8 @@ namespace Dispositivo
             foreach (var e in elementos)
             {
                 var gesto = Tocavel(e);
-                if (gesto != null && (Nome(e) == alvo || Visiveis(e).Any(x => (x is Label l && Texto(l) == alvo) || Nome(x) == alvo)))
+                if (gesto != null && (Nome(e) == alvo || Visiveis(e).Any(x => (x is Label l && Texto(l) == alvo) || Nome(x) == alvo
+                    || (x is Image i && i.Source != null && Fonte(i.Source).EndsWith(alvo)))))
                 {
                     gesto.SendTapped((View)e);
                     return;
