@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -100,6 +101,9 @@ namespace Xamarin.Forms.Platform.Android
             if (iniciada)
                 return;
             iniciada = true;
+            // The phone's language: Portuguese (Brazil), for dates and money.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("pt-BR");
+            Invocar(() => Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = new CultureInfo("pt-BR"));
             Device.PlatformServices = new ServicosPlataforma();
             Device.Info = new InfoAparelho();
             Device.SetIdiom(TargetIdiom.Phone);
@@ -262,12 +266,25 @@ namespace Xamarin.Forms.Platform.Android
                     pagina.SendDisappearing();
                 foreach (var pagina in nova.Where(p => !antigas.Contains(p)))
                 {
-                    pagina.IsPlatformEnabled = true;
+                    Habilitar(pagina);
                     try { pagina.Layout(new Rectangle(Point.Zero, TamanhoTela)); }
                     catch (Exception e) { Console.Error.WriteLine("[layout] " + e.Message); }
                     pagina.SendAppearing();
                 }
             }
+        }
+
+        /// <summary>Every view of a shown page has its native side, as renderers give it on Android.</summary>
+        static void Habilitar(Element elemento)
+        {
+            if (elemento is VisualElement visual)
+            {
+                if (elemento is Page pagina && !pagina.IsPlatformEnabled)
+                    pagina.DescendantAdded += (s, e) => Habilitar(e.Element);
+                visual.IsPlatformEnabled = true;
+            }
+            foreach (var filho in elemento.LogicalChildren)
+                Habilitar(filho);
         }
 
         sealed class ContextoUI : SynchronizationContext

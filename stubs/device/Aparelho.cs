@@ -209,7 +209,7 @@ namespace Dispositivo
             {
                 case Label l when !string.IsNullOrEmpty(Texto(l)): return Texto(l);
                 case Entry en: return $"Entry{n}: \"{(en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text)}\" ({en.Placeholder})";
-                case Button b: return $"Button{n}: [{b.Text}]" + (b.IsEnabled ? "" : " (desativado)");
+                case Button b: return $"Button{n}: [{(string.IsNullOrEmpty(b.Text) && b.ImageSource != null ? Fonte(b.ImageSource) : b.Text)}]" + (b.IsEnabled ? "" : " (desativado)");
                 case ImageButton ib: return $"ImageButton{n}: [{Fonte(ib.Source)}]";
                 case Picker p: return $"Picker{n}: {(p.SelectedIndex >= 0 ? p.Items[p.SelectedIndex] : "(" + p.Title + ")")} {{{string.Join(" | ", p.Items)}}}";
                 case Image i when i.Source != null: return $"Image{n}: {Fonte(i.Source)}";
@@ -256,13 +256,32 @@ namespace Dispositivo
                         Escrever(filho, tela, listas, recuo);
                 return;
             }
+            if (Tocavel(e) != null && (e is Layout || e is ContentView))
+            {
+                var cor = ((VisualElement)e).BackgroundColor;
+                tela.AppendLine($"{recuo}Botão: {string.Join(" | ", Visiveis(e).Skip(1).Select(Descrever).Where(t => t != null))}"
+                    + (cor != Color.Default ? $" (cor {cor.ToHex()})" : ""));
+                return;
+            }
             var linhaTexto = Descrever(e);
             if (linhaTexto != null)
-                tela.AppendLine(recuo + linhaTexto + (Tocavel(e) != null ? " (tocável)" : ""));
+                tela.AppendLine(recuo + linhaTexto + (Tocavel(e) != null ? " (tocável)" : "")
+                    + (Math.Round(Deslocamento(e)) != 0 ? $" (deslocada {Math.Round(Deslocamento(e))}{(ForaDaTela(e) ? ", fora da tela" : "")})" : ""));
             IEnumerable<Element> filhos = e is ContentPage p ? new[] { p.Content } : e.LogicalChildren;
             foreach (var filho in filhos.Where(f => f != null))
                 Escrever(filho, tela, listas, recuo);
         }
+
+        /// <summary>How far an element and its parents are moved up or down (TranslationY).</summary>
+        static double Deslocamento(Element e)
+        {
+            double y = 0;
+            for (var p = e as VisualElement; p != null; p = p.Parent as VisualElement)
+                y += p.TranslationY;
+            return y;
+        }
+
+        static bool ForaDaTela(Element e) => Math.Abs(Math.Round(Deslocamento(e))) >= Plataforma.TamanhoTela.Height;
 
         static TapGestureRecognizer Tocavel(Element e)
             => (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
@@ -328,7 +347,7 @@ namespace Dispositivo
         {
             var folha = Folha;
             var titulo = Shell.GetTitleView(folha) ?? NavigationPage.GetTitleView(folha);
-            return Visiveis(folha).Concat(titulo != null ? Visiveis(titulo) : Enumerable.Empty<Element>());
+            return Visiveis(folha).Concat(titulo != null ? Visiveis(titulo) : Enumerable.Empty<Element>()).Where(e => !ForaDaTela(e));
         }
 
         static T Achar<T>(string nome) where T : Element
@@ -361,7 +380,7 @@ namespace Dispositivo
             var elementos = NaTela().ToList();
             foreach (var e in elementos)
             {
-                if (e is Button b && (Nome(b) == alvo || b.Text == alvo))
+                if (e is Button b && (Nome(b) == alvo || b.Text == alvo || (b.ImageSource != null && Fonte(b.ImageSource) == alvo)))
                 {
                     if (!b.IsEnabled) throw new InvalidOperationException($"\"{alvo}\" está desativado.");
                     ((IButtonController)b).SendClicked();
