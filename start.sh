@@ -8,6 +8,7 @@ dotnet build stubs/server -nologo -v q >&2
 dotnet build stubs/device -nologo -v q >&2
 PORTA="${SELBEMEX_PORTA:-$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')}"
 export SELBEMEX_SERVIDOR="http://127.0.0.1:$PORTA"
+echo "Servidor da universidade: $SELBEMEX_SERVIDOR" >&2
 dotnet stubs/server/bin/Debug/net10.0/server.dll "$SELBEMEX_SERVIDOR" &
 SERVIDOR=$!
 trap 'kill $SERVIDOR 2>/dev/null' EXIT

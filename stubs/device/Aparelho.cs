@@ -212,7 +212,7 @@ namespace Dispositivo
                 case Button b: return $"Button{n}: [{(string.IsNullOrEmpty(b.Text) && b.ImageSource != null ? Fonte(b.ImageSource) : b.Text)}]" + (b.IsEnabled ? "" : " (desativado)");
                 case ImageButton ib: return $"ImageButton{n}: [{Fonte(ib.Source)}]";
                 case Picker p: return $"Picker{n}: {(p.SelectedIndex >= 0 ? p.Items[p.SelectedIndex] : "(" + p.Title + ")")} {{{string.Join(" | ", p.Items)}}}";
-                case Image i when i.Source != null: return $"Image{n}: {Fonte(i.Source)}";
+                case Image i when !string.IsNullOrEmpty(Fonte(i.Source)): return $"Image{n}: {Fonte(i.Source)}";
                 case WebView w: return $"WebView{n}: " + (w.Source is HtmlWebViewSource h ? h.Html : (w.Source as UrlWebViewSource)?.Url);
                 case ActivityIndicator a when a.IsRunning: return "(carregando...)";
                 case BoxView bx when bx.Color != Color.Default && bx.WidthRequest > 0: return $"Barra: {bx.WidthRequest} {bx.Color.ToHex()}";
@@ -266,7 +266,7 @@ namespace Dispositivo
             var linhaTexto = Descrever(e);
             if (linhaTexto != null)
                 tela.AppendLine(recuo + linhaTexto + (Tocavel(e) != null ? " (tocável)" : "")
-                    + (Math.Round(Deslocamento(e)) != 0 ? $" (deslocada {Math.Round(Deslocamento(e))}{(ForaDaTela(e) ? ", fora da tela" : "")})" : ""));
+                    + (ForaDaTela(e) ? $" (fora da tela, deslocada {Math.Round(Deslocamento(e))})" : ""));
             IEnumerable<Element> filhos = e is ContentPage p ? new[] { p.Content } : e.LogicalChildren;
             foreach (var filho in filhos.Where(f => f != null))
                 Escrever(filho, tela, listas, recuo);

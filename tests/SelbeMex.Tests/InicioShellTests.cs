@@ -134,7 +134,7 @@ namespace SelbeMex.Tests
 
             var tela = Aparelho.Comando("tap Perfil");
 
-            Assert.Contains("Bruno Costa Lima\nMatricula\n2020002\nCampus\nNORTE\nCurso\nDIREITO\nTurno\nMANHA", tela);
+            Assert.True(tela.Contains("Bruno Costa Lima\nMatricula\n2020002\nCampus\nNORTE\nCurso\nDIREITO\nTurno\nMANHA"), tela);
             Aparelho.Comando("tap Feedback");
             Assert.Equal("https://www.university.example/feedback", Browser.Abertos.Last().ToString());
         }

@@ -19,12 +19,12 @@ namespace SelbeMex.Tests
 
             var primeira = Aparelho.Comando("tap CARTEIRINHA");
             Assert.Contains("Image cFrente: http://127.0.0.1", primeira);
-            Assert.Contains("carteira_verso.png (tocável) (deslocada -1000, fora da tela)", primeira);
+            Assert.Contains("carteira_verso.png (tocável) (fora da tela, deslocada -1000)", primeira);
             var guardada = DbService.IniciarBanco().Table<CarteiraEstudante>().Single();
             Assert.Equal(new DateTime(DateTime.Today.Year, 12, 31), guardada.DataExpira.Date);
             Assert.StartsWith("iVBORw0KGgo", guardada.EnderecoImagemFront);
             Assert.Matches(@"cVerso: \S+ \(tocável\)(\n|$)", Aparelho.Comando("tap cFrente"));
-            Assert.Contains("(deslocada -731, fora da tela)", Aparelho.Comando("tap cVerso"));
+            Assert.Contains("(fora da tela, deslocada -731)", Aparelho.Comando("tap cVerso"));
             Aparelho.Comando("back");
             Universidade.Servidor.Dados["Alunos"][0]["CarteiraRecusada"] = "recusada";
             try
