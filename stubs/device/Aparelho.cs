@@ -2,7 +2,6 @@
 // the launcher activity, prints what the shown page holds (lists through their own templates),
 // and turns commands into the touches and keys a user would make.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -119,15 +118,8 @@ namespace Dispositivo
             IEnumerable<Element> filhos;
             switch (raiz)
             {
-                case ListView lista:
-                    filhos = ((ITemplatedItemsView<Cell>)lista).TemplatedItems.Cast<Cell>()
-                        .Select(c => c is ViewCell vc ? (Element)vc.View : c);
-                    break;
-                case ItemsView itens:
-                    filhos = Linhas(itens, itens.ItemsSource, itens.ItemTemplate).Values;
-                    break;
-                case Carrossel carrossel:
-                    filhos = Linhas(carrossel, carrossel.ItemsSource, carrossel.ItemTemplate).Values;
+                case var lista when EhLista(lista):
+                    filhos = Linhas(lista).Select(l => l.Value);
                     break;
                 case ContentPage pagina:
                     filhos = new[] { pagina.Content };
@@ -141,11 +133,18 @@ namespace Dispositivo
                     yield return e;
         }
 
-        /// <summary>The rows of a collection or carousel, each made from the list's own template.</summary>
-        static Dictionary<object, View> Linhas(VisualElement lista, IEnumerable fonte, DataTemplate modelo)
+        /// <summary>
+        /// The rows of a list with their items: a ListView's cells, or for a collection or carousel
+        /// one view per item made from the list's own template.
+        /// </summary>
+        static List<KeyValuePair<object, Element>> Linhas(Element lista)
         {
-            var cache = linhas.GetOrCreateValue(lista);
-            var resultado = new Dictionary<object, View>();
+            if (lista is ListView lv)
+                return ((ITemplatedItemsView<Cell>)lv).TemplatedItems.Cast<Cell>()
+                    .Select(c => new KeyValuePair<object, Element>(c.BindingContext, c is ViewCell vc ? vc.View : c)).ToList();
+            var (fonte, modelo) = lista is Carrossel c ? (c.ItemsSource, c.ItemTemplate) : (((ItemsView)lista).ItemsSource, ((ItemsView)lista).ItemTemplate);
+            var cache = linhas.GetOrCreateValue((VisualElement)lista);
+            var resultado = new List<KeyValuePair<object, Element>>();
             if (fonte == null || modelo == null)
                 return resultado;
             foreach (var item in fonte)
@@ -157,7 +156,7 @@ namespace Dispositivo
                     linha.BindingContext = item;
                     cache[item] = linha;
                 }
-                resultado[item] = linha;
+                resultado.Add(new KeyValuePair<object, Element>(item, linha));
             }
             return resultado;
         }
@@ -240,15 +239,10 @@ namespace Dispositivo
             {
                 var altura = ((VisualElement)e).HeightRequest;
                 tela.AppendLine($"{recuo}Lista {NomeLista(e, listas)}" + (altura > 0 ? $" (altura {altura})" : "") + ":");
-                var rows = e is ListView lv
-                    ? ((ITemplatedItemsView<Cell>)lv).TemplatedItems.Cast<Cell>().Select(c => c is ViewCell vc ? (Element)vc.View : c).ToList()
-                    : Visiveis(e).Skip(1).Where(x => x.Parent == null || x.Parent == e).ToList();
-                if (e is Carrossel || e is ItemsView)
-                    rows = (e is Carrossel c ? Linhas(c, c.ItemsSource, c.ItemTemplate) : Linhas((ItemsView)e, ((ItemsView)e).ItemsSource, ((ItemsView)e).ItemTemplate)).Values.Cast<Element>().ToList();
                 int i = 0;
-                foreach (var linha in rows)
+                foreach (var linha in Linhas(e))
                 {
-                    var textos = Visiveis(linha).Select(Descrever).Where(t => t != null);
+                    var textos = Visiveis(linha.Value).Select(Descrever).Where(t => t != null);
                     tela.AppendLine($"{recuo}  [{++i}] {string.Join(" | ", textos)}");
                 }
                 if (e is Carrossel carrossel)
@@ -441,7 +435,7 @@ namespace Dispositivo
                 lv.NotifyRowTapped(n - 1, (Cell)celulas[n - 1]);
                 return;
             }
-            var linhasDaLista = (lista is Carrossel c ? Linhas(c, c.ItemsSource, c.ItemTemplate) : Linhas((ItemsView)lista, ((ItemsView)lista).ItemsSource, ((ItemsView)lista).ItemTemplate)).ToList();
+            var linhasDaLista = Linhas(lista);
             if (n < 1 || n > linhasDaLista.Count) throw new InvalidOperationException($"A lista tem {linhasDaLista.Count} linhas.");
             var par = linhasDaLista[n - 1];
             if (lista is SelectableItemsView selecionavel && selecionavel.SelectionMode != SelectionMode.None)

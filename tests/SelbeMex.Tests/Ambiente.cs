@@ -45,13 +45,17 @@ namespace SelbeMex.Tests
             Connectivity.NetworkAccess = NetworkAccess.Internet;
         }
 
-        /// <summary>Starts the app on the phone and logs in from the login page.</summary>
-        public static string Entrar(string matricula, string senha)
+        /// <summary>Starts the app on the phone and logs in from the login page, choosing the course when given.</summary>
+        public static string Entrar(string matricula, string senha, string curso = null)
         {
             Limpar();
             Aparelho.Ligar();
             Aparelho.Comando("type matriculaEntry " + matricula);
             Aparelho.Comando("type senhaEntry " + senha);
+            var tela = Aparelho.Comando("tap ENTRAR");
+            if (curso == null)
+                return tela;
+            Aparelho.Comando("pick selectCursos " + curso);
             return Aparelho.Comando("tap ENTRAR");
         }
     }

@@ -62,10 +62,7 @@ namespace SelbeMex.Tests
         [Fact]
         public void Sem_parceiros_a_secao_news_some()
         {
-            Ambiente.Entrar("2020002", "bruno123");
-
-            var tela = Aparelho.Comando("pick selectCursos DIREITO");
-            tela = Aparelho.Comando("tap ENTRAR");
+            var tela = Ambiente.Entrar("2020002", "bruno123", "DIREITO");
 
             Assert.DoesNotContain("NEWS", tela);
             Assert.DoesNotContain("secondList", tela);
@@ -128,9 +125,7 @@ namespace SelbeMex.Tests
         [Fact]
         public void Perfil_mostra_o_curso_escolhido_e_abre_o_feedback()
         {
-            Ambiente.Entrar("2020002", "bruno123");
-            Aparelho.Comando("pick selectCursos DIREITO");
-            Aparelho.Comando("tap ENTRAR");
+            Ambiente.Entrar("2020002", "bruno123", "DIREITO");
 
             var tela = Aparelho.Comando("tap Perfil");
 

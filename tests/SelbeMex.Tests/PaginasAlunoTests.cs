@@ -40,9 +40,7 @@ namespace SelbeMex.Tests
         [Fact]
         public void Carteirinha_recusada_volta_ao_shell()
         {
-            Ambiente.Entrar("2020002", "bruno123");
-            Aparelho.Comando("pick selectCursos ADMINISTRACAO EAD");
-            Aparelho.Comando("tap ENTRAR");
+            Ambiente.Entrar("2020002", "bruno123", "ADMINISTRACAO EAD");
 
             var tela = Aparelho.Comando("tap CARTEIRINHA");
 
@@ -68,9 +66,7 @@ namespace SelbeMex.Tests
         [Fact]
         public void Curso_sem_horarios_nem_disciplinas_avisa_e_volta()
         {
-            Ambiente.Entrar("2020002", "bruno123");
-            Aparelho.Comando("pick selectCursos DIREITO");
-            Aparelho.Comando("tap ENTRAR");
+            Ambiente.Entrar("2020002", "bruno123", "DIREITO");
 
             Assert.Contains("ALERTA ATENÇÃO: Suas disciplinas não possuem horários definidos.", Aparelho.Comando("tap HORÁRIOS"));
             Assert.Contains("==== BEM-VINDO ====", Aparelho.Comando("answer Fechar"));
@@ -102,9 +98,7 @@ namespace SelbeMex.Tests
         [Fact]
         public void Lista_vazia_mostra_sua_linha_de_aviso()
         {
-            Ambiente.Entrar("2020002", "bruno123");
-            Aparelho.Comando("pick selectCursos DIREITO");
-            Aparelho.Comando("tap ENTRAR");
+            Ambiente.Entrar("2020002", "bruno123", "DIREITO");
 
             var tela = Aparelho.Comando("tap FINANCEIRO");
 
@@ -129,9 +123,7 @@ namespace SelbeMex.Tests
         [Fact]
         public void Curso_virtual_mostra_so_as_notas()
         {
-            Ambiente.Entrar("2020002", "bruno123");
-            Aparelho.Comando("pick selectCursos ADMINISTRACAO EAD");
-            Aparelho.Comando("tap ENTRAR");
+            Ambiente.Entrar("2020002", "bruno123", "ADMINISTRACAO EAD");
             Aparelho.Comando("tap NOTAS E FALTAS");
 
             var tela = Aparelho.Comando("tap TEORIA GERAL DA ADMINISTRAÇÃO");

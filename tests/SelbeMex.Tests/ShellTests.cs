@@ -33,9 +33,7 @@ namespace SelbeMex.Tests
         [Fact]
         public void Topicos_do_curso_e_parceiros_em_breve()
         {
-            Ambiente.Entrar("2020002", "bruno123");
-            Aparelho.Comando("pick selectCursos ADMINISTRACAO EAD");
-            Aparelho.Comando("tap ENTRAR");
+            Ambiente.Entrar("2020002", "bruno123", "ADMINISTRACAO EAD");
 
             var topicos = CrossFirebasePushNotification.Current.SubscribedTopics;
             foreach (var topico in new[] { "SELBEMEX_2020002", "SELBEMEX_ADMEAD", "SELBEMEX_VIRTUAL", "SELBEMEX_EAD", "SELBEMEX_GRADUACAO", "SELBEMEX_GRADUACAO_EAD" })
