@@ -56,10 +56,12 @@ namespace SelbeMex
             catch (NullReferenceException ex)
             {
                 System.Console.Write(ex.Message);
+                MainPage = new LoginPage();
             }
             catch (Exception e)
             {
                 System.Console.Write(e.Message);
+                MainPage = new LoginPage();
             }
         }
 

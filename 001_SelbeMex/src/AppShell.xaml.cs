@@ -313,10 +313,10 @@ namespace SelbeMex
                     Application.Current.Properties.Remove("financeiroLinha");
                 }
 
-                // Unsubscribes the same topics as SetTopicos, except the enrolment topic, which
-                // stays subscribed after logout.
+                // Unsubscribes the same topics as SetTopicos, the enrolment topic included.
                 if(topicoAluno != null)
                 {
+                    CrossFirebasePushNotification.Current.Unsubscribe(Constants.INSTITUICAO + user.Matricula);
                     if (!String.IsNullOrEmpty(topicoAluno.Curso))
                     {
                         CrossFirebasePushNotification.Current.Unsubscribe(Constants.INSTITUICAO + topicoAluno.Curso);

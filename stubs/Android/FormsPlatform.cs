@@ -83,6 +83,9 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Async void methods running (started on the UI loop and not yet finished).</summary>
         public static int Pendentes => contexto.Operacoes;
 
+        /// <summary>Exceptions that escaped to the UI loop: on a phone each one closes the app.</summary>
+        public static ConcurrentQueue<Exception> Falhas { get; } = new ConcurrentQueue<Exception>();
+
         public static IReadOnlyList<Alerta> Alertas
         {
             get { lock (alertas) return alertas.ToList(); }
@@ -142,6 +145,7 @@ namespace Xamarin.Forms.Platform.Android
                 catch (Exception e)
                 {
                     Console.Error.WriteLine("[exceção não tratada no laço da interface] " + e);
+                    Falhas.Enqueue(e);
                 }
                 finally
                 {

@@ -22,7 +22,7 @@ namespace Dispositivo
         public static TimeSpan Limite { get; set; } = TimeSpan.FromSeconds(30);
 
         static readonly ConditionalWeakTable<VisualElement, Dictionary<object, View>> linhas = new ConditionalWeakTable<VisualElement, Dictionary<object, View>>();
-        static int notificacoesVistas, enderecosVistos;
+        static int notificacoesVistas, enderecosVistos, falhasVistas;
 
         /// <summary>Starts the app as Android does: the launcher activity, then OnCreate.</summary>
         public static string Ligar()
@@ -31,6 +31,7 @@ namespace Dispositivo
                 .First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             notificacoesVistas = NotificationManager.Shown.Count;
             enderecosVistos = Browser.Abertos.Count;
+            falhasVistas = Plataforma.Falhas.Count;
             Plataforma.Executar(() => ((Activity)Activator.CreateInstance(tipo)).PerformCreate(null));
             return Aguardar();
         }
@@ -327,6 +328,9 @@ namespace Dispositivo
             enderecosVistos += enderecos.Count;
             foreach (var endereco in enderecos)
                 tela.AppendLine("NAVEGADOR: " + endereco);
+            foreach (var falha in Plataforma.Falhas.Skip(falhasVistas))
+                tela.AppendLine("O APP PAROU: " + falha.GetType().Name + ": " + falha.Message);
+            falhasVistas = Plataforma.Falhas.Count;
             return tela.ToString().TrimEnd();
         });
 

@@ -53,6 +53,8 @@ namespace SelbeMex.Tests
             Assert.Equal("https://www.university.example/vestibular", UltimoEndereco());
             Aparelho.Comando("item BannerCarrousel 2");
             Assert.Equal("https://www.university.example/", UltimoEndereco());
+            Aparelho.Comando("item BannerCarrousel 3");
+            Assert.Equal("http://biblioteca.university.example/", UltimoEndereco());
             Aparelho.Comando("tap banner_fixo.png");
             Assert.Equal("https://www.university.example/", UltimoEndereco());
             var parceiro = Aparelho.Comando("item secondList 2");

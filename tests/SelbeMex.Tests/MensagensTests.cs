@@ -46,27 +46,34 @@ namespace SelbeMex.Tests
             Ambiente.Entrar("2020001", "ana123");
             Aparelho.Comando("push title=Primeira body=Com_link url=university.example/provas label=L3 id=p3");
             Aparelho.Comando("push title=Segunda body=Sem_link label=L4 id=p4");
+            Aparelho.Comando("push title=Terceira body=Link_quebrado url=link_quebrado label=L5 id=p5");
 
             var lista = Aparelho.Comando("tap Mensagens");
-            Assert.Contains("  [1] NÃO LIDA | Segunda | ", lista);
-            Assert.Contains("  [2] NÃO LIDA | Primeira | ", lista);
+            Assert.Contains("  [2] NÃO LIDA | Segunda | ", lista);
+            Assert.Contains("  [3] NÃO LIDA | Primeira | ", lista);
+            Aparelho.Comando("item mensagens 1");
+            var quebrado = Aparelho.Comando("tap openLink");
+            Assert.Contains("ALERTA Ops..: Ocorreu um erro na leitura dos dados.", quebrado);
+            Assert.DoesNotContain("O APP PAROU", quebrado);
+            Aparelho.Comando("answer Fechar");
+            Aparelho.Comando("back");
 
-            var pagina = Aparelho.Comando("item mensagens 2");
+            var pagina = Aparelho.Comando("item mensagens 3");
             Assert.Contains("Primeira\nRecebido em " + DateTime.Today.ToString("dd/MM/yyyy") + "\nCom link", pagina);
             Assert.Contains(Universidade.Servidor.Registros, r => r.StartsWith("mensagem L3 da matrícula 2020001") && r.Contains(", lida "));
             Aparelho.Comando("tap openLink");
             Assert.Equal("https://university.example/provas", Browser.Abertos.Last().ToString());
             Aparelho.Comando("back");
-            Assert.Contains("  [2] Primeira | ", Aparelho.Comando("tap Mensagens"));
+            Assert.Contains("  [3] Primeira | ", Aparelho.Comando("tap Mensagens"));
 
-            Assert.DoesNotContain("openLink", Aparelho.Comando("item mensagens 1"));
+            Assert.DoesNotContain("openLink", Aparelho.Comando("item mensagens 2"));
             Assert.Contains("Deseja apagar a mensagem? [Sim | Não]", Aparelho.Comando("tap deleteMessage"));
             Aparelho.Comando("answer Não");
-            Assert.Equal(2, DbService.IniciarBanco().Table<Mensagem>().Count());
+            Assert.Equal(3, DbService.IniciarBanco().Table<Mensagem>().Count());
             Aparelho.Comando("tap deleteMessage");
             Aparelho.Comando("answer Sim");
             var depois = Aparelho.Comando("answer Fechar");
-            Assert.Contains("Lista mensagens:\n  [1] Primeira | ", depois);
+            Assert.Contains("Lista mensagens:\n  [1] Terceira | ", depois);
             Assert.DoesNotContain("Segunda", depois);
         }
     }

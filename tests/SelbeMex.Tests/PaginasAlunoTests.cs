@@ -118,6 +118,17 @@ namespace SelbeMex.Tests
             Assert.Contains("Barra: 100 #FFFF0000\nAtenção com suas faltas nesta disciplina", Aparelho.Comando("tap QUÍMICA GERAL"));
             Assert.Contains("Barra: 140 #FF000000\nReprovado por faltas", Aparelho.Comando("tap ALGORITMOS"));
             Assert.DoesNotContain("Reprovado por faltas", Aparelho.Comando("tap ALGORITMOS"));
+            Aparelho.Comando("back");
+            Universidade.Servidor.Dados["Disciplinas"][0]["NotaP1"] = "sem nota";
+            try
+            {
+                Assert.Contains("ALERTA ERRO: Could not convert", Aparelho.Comando("tap NOTAS E FALTAS"));
+                Assert.DoesNotContain("O APP PAROU", Aparelho.Comando("answer Fechar"));
+            }
+            finally
+            {
+                Universidade.Servidor.Dados["Disciplinas"][0]["NotaP1"] = 7.5;
+            }
         }
 
         [Fact]

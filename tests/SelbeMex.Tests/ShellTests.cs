@@ -50,6 +50,7 @@ namespace SelbeMex.Tests
 
             Assert.IsType<LoginPage>(Plataforma.App.MainPage);
             Assert.DoesNotContain("SELBEMEX_ENGCIVIL", CrossFirebasePushNotification.Current.SubscribedTopics);
+            Assert.DoesNotContain("SELBEMEX_2020001", CrossFirebasePushNotification.Current.SubscribedTopics);
             var db = DbService.IniciarBanco();
             Assert.Null(db.Table<Usuario>().FirstOrDefault());
             Assert.Null(db.Table<LogSession>().FirstOrDefault());

@@ -66,9 +66,9 @@ namespace SelbeMex.Services
                     var content = await result.Content.ReadAsStringAsync();
                     var objToken = new TokenResponse();
                     objToken = JsonConvert.DeserializeObject<TokenResponse>(content);
-                    // If the body has no access_token key this returns null, not "". A body of
-                    // "null" throws here and ends in the catch below.
-                    return objToken.access_token;
+                    // If the body has no access_token key this returns "". A body of "null"
+                    // throws here and ends in the catch below.
+                    return objToken.access_token ?? string.Empty;
                 }
                 else
                 {

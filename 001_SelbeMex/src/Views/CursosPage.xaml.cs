@@ -154,8 +154,9 @@ namespace SelbeMex.Views
             }
             catch (Exception exp)
             {
-                // Any failure is only written to the console, and the user stays on this page.
+                // Any failure is written to the console and shown, and the user stays on this page.
                 Console.Write(exp.Message);
+                DisplayAlert("ERRO", "Ocorreu um erro inesperado ao tentar efetuar o login, verifique seus dados, sua conexão e tente novamente.", "FECHAR");
             }
         }
 

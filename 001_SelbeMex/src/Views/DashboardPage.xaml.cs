@@ -267,7 +267,7 @@ namespace SelbeMex.Views
             string url = string.Empty;
 
             if (!string.IsNullOrEmpty(banner.Link))
-                url += banner.Link.Contains("https") ? banner.Link : "https://" + banner.Link;
+                url += banner.Link.Contains("http://") || banner.Link.Contains("https://") ? banner.Link : "https://" + banner.Link;
             else
                 url = Constants.URL_TORBELIA;
 
@@ -315,7 +315,7 @@ namespace SelbeMex.Views
                 if (!HttpCursogResponse.IsSuccessStatusCode)
                 {
                     await DisplayAlert("ERRO", "Erro de conexão, favor tente mais tarde.", "Fechar");
-                    return null;
+                    return new List<ParceirosResponse>();
                 }
                 else
                 {
@@ -378,8 +378,7 @@ namespace SelbeMex.Views
         public event PropertyChangedEventHandler PropertyChanged;
         public void RaisePropertyChanged(string name)
         {
-            if (PropertyChanged != null)
-                PropertyChanged(this, new PropertyChangedEventArgs(name));
+            OnPropertyChanged(name);
         }
         #endregion
 

@@ -78,6 +78,9 @@ namespace SelbeMex.Views
             // The request must finish first. The course list decides between building the
             // accordions and the redirect branch.
             var disciplinas = await this.MontarDisciplina();
+            // MontarDisciplina already showed the error; the page stays empty.
+            if (disciplinas == null)
+                return null;
 
             var cursoSession = toolbox.VerifyCursoAluno();
             // The enrolled course is looked up by the three session codes together. Its Turno

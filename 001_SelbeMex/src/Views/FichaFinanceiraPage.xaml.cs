@@ -43,9 +43,10 @@ namespace SelbeMex.Views
 				response = new StartAppResponse();
 
 				DeviceInfo.Platform.ToString();
-				user = (Xamarin.Forms.Application.Current.Properties["usuarioLogado"] as Usuario);
+				if (Xamarin.Forms.Application.Current.Properties.ContainsKey("usuarioLogado"))
+					user = (Xamarin.Forms.Application.Current.Properties["usuarioLogado"] as Usuario);
 
-				// A stored value that is not a Usuario becomes null through "as", so the first
+				// With no stored value, or one that is not a Usuario ("as" gives null), the first
 				// locally saved user is used instead.
 				if (user == null)
 					user = db.Table<Usuario>().FirstOrDefault();

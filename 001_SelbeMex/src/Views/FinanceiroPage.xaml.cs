@@ -43,7 +43,8 @@ namespace SelbeMex.Views
                     lvRegistrosLiquidado.Margin = new Thickness(0, 60, 0, 0);
                 }
 
-                user = Application.Current.Properties["usuarioLogado"] as Usuario;
+                if (Application.Current.Properties.ContainsKey("usuarioLogado"))
+                    user = Application.Current.Properties["usuarioLogado"] as Usuario;
 
                 // Falls back to the first user stored in SQLite when no logged-in user is held in
                 // the app properties.

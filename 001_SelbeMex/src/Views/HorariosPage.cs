@@ -16,7 +16,9 @@ namespace SelbeMex.Views
             // Reloads the XAML on every call, so each update rebuilds the tabs from scratch.
             InitializeComponent();
 
-            // Only "UpdateSchedules" messages whose sender is a HorariosPage trigger this rebuild.
+            // Only "UpdateSchedules" messages whose sender is a HorariosPage trigger this rebuild;
+            // the subscription made by the previous rebuild is dropped first.
+            MessagingCenter.Unsubscribe<HorariosPage>(this, "UpdateSchedules");
             MessagingCenter.Subscribe<HorariosPage>(this, "UpdateSchedules", (_) =>
             {
                 Relayout();

@@ -119,9 +119,10 @@ namespace SelbeMex.Views
 
         private async void ParceiroView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            // SelectedItem is cast directly; if selection becomes null, the cast yields null and a
-            // detail page is pushed with it.
+            // A selection cleared back to null (the list reloads on each appearance) opens nothing.
             var objetoRecuperado = (ParceirosResponse)((ListView)sender).SelectedItem;
+            if (objetoRecuperado == null)
+                return;
             await Navigation.PushAsync(new ParceirosPage(objetoRecuperado));
         }
     }

@@ -202,14 +202,14 @@ namespace SelbeMex.Views
 
                     var httpCursoResponseString = string.Empty;
 
-                    if (Xamarin.Forms.Application.Current.Properties.ContainsKey("startAppResponse"))
+                    if (Xamarin.Forms.Application.Current.Properties.ContainsKey("startAppResponse") && Xamarin.Forms.Application.Current.Properties["startAppResponse"] is StartAppResponse)
                     {
                         response = Xamarin.Forms.Application.Current.Properties["startAppResponse"] as StartAppResponse;
                     }
                     else
                     {
                         var apiservice = new StartAppService();
-                        response = await apiservice.GetStartAppResponse().ConfigureAwait(false);
+                        response = await apiservice.GetStartAppResponse();
                     }
 
                     CursosResponse cursosResponse = new CursosResponse();
@@ -286,6 +286,8 @@ namespace SelbeMex.Views
                             }
 
                             //INSERI AS FUNCIONALIDADES
+                            // Old features are cleared first, like the topics above.
+                            db.DeleteAll<FuncionalidadeMenu>();
                             foreach (FuncionalidadeMenu _funcionalidade in _curso.FuncionalidadesPorStatus)
                             {
                                 _funcionalidade.Matricula = _curso.Matricula;

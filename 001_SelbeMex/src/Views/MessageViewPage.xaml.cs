@@ -76,9 +76,8 @@ namespace SelbeMex.Views
                 // time is reported only the first time the notice is opened.
                 if (mensagem.Lida == false)
                 {
-                    // Passes the database row. If it was not found, building the request throws
-                    // and the page shows an alert and closes.
-                    await ResponseReciveMessage(mensagemDb);
+                    await ResponseReciveMessage(mensagem);
+                    mensagem.Lida = true;
                 }
             }
             catch (NullReferenceException nullref)
@@ -103,7 +102,15 @@ namespace SelbeMex.Views
             {
                 uri = "https://" + uri;
             }
-            await Browser.OpenAsync(new Uri(uri), BrowserLaunchMode.SystemPreferred);
+            try
+            {
+                await Browser.OpenAsync(new Uri(uri), BrowserLaunchMode.SystemPreferred);
+            }
+            catch (UriFormatException erro)
+            {
+                _ = erro;
+                await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
+            }
         }
 
         private void DeleteMessage()

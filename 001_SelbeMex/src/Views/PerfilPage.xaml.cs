@@ -31,15 +31,16 @@ namespace SelbeMex.Views
         {
             try
             {
-                // Any exception, including a missing "usuarioLogado" key or a null course record,
-                // is caught below and only logged, leaving the labels blank.
+                // Any exception, such as a null course record, is caught below and only logged,
+                // leaving the labels blank.
                 base.OnAppearing();
 
                 // Refreshed on every appearance so returning to the page shows current course
                 // data.
                 cursoAlunoDb = toolbox.VerifyCursoAluno();
 
-                user = Application.Current.Properties["usuarioLogado"] as Usuario;
+                if (Application.Current.Properties.ContainsKey("usuarioLogado"))
+                    user = Application.Current.Properties["usuarioLogado"] as Usuario;
 
                 if (user == null)
                 {
