@@ -105,6 +105,10 @@ namespace SelbeMex.Tests
             Aparelho.Comando("tap CANCELAR");
 
             Assert.IsType<LoginPage>(Plataforma.App.MainPage);
+            Aparelho.Comando("type matriculaEntry 2020001");
+            Aparelho.Comando("type senhaEntry ana123");
+            Aparelho.Comando("tap ENTRAR");
+            Assert.Contains("Ana Maria Souza\nMatricula\n2020001", Aparelho.Comando("tap Perfil"));
         }
 
         [Fact]

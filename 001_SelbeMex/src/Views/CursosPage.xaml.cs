@@ -161,10 +161,17 @@ namespace SelbeMex.Views
         }
 
         /// <summary>
-        /// Cancelling leaves the session keys as they are and only returns to sign-in.
+        /// Cancelling undoes the partial login, as a login with no active course does: the stored
+        /// user and the session keys go, so the next sign-in, maybe another student's, starts clean.
         /// </summary>
         private void CancelButton_Clicked(object sender, EventArgs e)
         {
+            if (Application.Current.Properties.ContainsKey("usuarioLogado"))
+            {
+                db.Delete(Application.Current.Properties["usuarioLogado"] as Usuario);
+                Application.Current.Properties.Remove("usuarioLogado");
+            }
+            Application.Current.Properties.Remove("cursoLogado");
             Application.Current.MainPage = new LoginPage();
         }
 
