@@ -30,8 +30,8 @@ namespace SelbeMex.Droid
 
         const string TAG = "MyFirebaseMsgService";
 
-        // These are fields, not locals, so values from an earlier message stay when a later
-        // payload lacks a key. Url, image and label are never reset between messages.
+        // These are fields, not locals; each message clears them first, so a key the payload
+        // lacks is empty rather than an earlier message's value.
         string url = string.Empty, icon = string.Empty, body = string.Empty, title = string.Empty, image = string.Empty, label = string.Empty;
         Mensagem mensagem;
 
@@ -41,6 +41,7 @@ namespace SelbeMex.Droid
         {
 
             mensagem = new Mensagem();
+            url = icon = body = title = image = label = string.Empty;
 
             try
             {
@@ -163,7 +164,7 @@ namespace SelbeMex.Droid
                 // each other.
                 int id = new Random(idNotification).Next(0, 999999999);
 
-                var intent = new Intent();
+                var intent = new Intent(this, typeof(MainActivity));
 
                 PendingIntent pending =
                     PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.CancelCurrent);
@@ -236,6 +237,10 @@ namespace SelbeMex.Droid
                 {
 
                 }
+                catch (WebException)
+                {
+
+                }
 
                 // Calling SetStyle twice keeps only the last style, so the big picture replaces
                 // the big-text style.
@@ -278,9 +283,9 @@ namespace SelbeMex.Droid
                     notificationManager.Notify(id, notificationBuilder.Build());
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                Log.Error(TAG, ex.ToString());
             }
         }
         void SendNotification(string messageBody, string title, string url, string icon, string image)
@@ -308,8 +313,8 @@ namespace SelbeMex.Droid
                     Bitmap imageIcon = null;
                     Bitmap imageImage = null;
 
-                    // Only IOException is caught here. Any other download failure reaches the
-                    // outer catch and is only logged, so no notification is shown.
+                    // A failed download (IOException, or WebException from WebClient) leaves the
+                    // image null, so the notification falls back to the layouts below.
                     try
                     {
                         if (!string.IsNullOrEmpty(icon))
@@ -322,6 +327,8 @@ namespace SelbeMex.Droid
                         }
                     }
                     catch (IOException)
+                    { }
+                    catch (WebException)
                     { }
 
                     if (imageIcon != null && imageImage != null)

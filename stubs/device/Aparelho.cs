@@ -23,6 +23,8 @@ namespace Dispositivo
 
         static readonly ConditionalWeakTable<VisualElement, Dictionary<object, View>> linhas = new ConditionalWeakTable<VisualElement, Dictionary<object, View>>();
         static int notificacoesVistas, enderecosVistos, falhasVistas;
+        // Android keeps the messaging service alive between messages; a new start makes a new one.
+        static FirebaseMessagingService servico;
 
         /// <summary>Starts the app as Android does: the launcher activity, then OnCreate.</summary>
         public static string Ligar()
@@ -32,6 +34,7 @@ namespace Dispositivo
             notificacoesVistas = NotificationManager.Shown.Count;
             enderecosVistos = Browser.Abertos.Count;
             falhasVistas = Plataforma.Falhas.Count;
+            servico = null;
             Plataforma.Executar(() => ((Activity)Activator.CreateInstance(tipo)).PerformCreate(null));
             return Aguardar();
         }
@@ -96,7 +99,7 @@ namespace Dispositivo
             dados.Remove("id");
             var tipo = typeof(SelbeMex.Droid.MainActivity).Assembly.GetTypes().First(t =>
                 t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains("com.google.firebase.MESSAGING_EVENT")));
-            var servico = (FirebaseMessagingService)Activator.CreateInstance(tipo);
+            servico = servico ?? (FirebaseMessagingService)Activator.CreateInstance(tipo);
             Plataforma.Executar(() => servico.OnMessageReceived(new RemoteMessage(id ?? Guid.NewGuid().ToString("N"), dados)));
         }
 

@@ -23,9 +23,16 @@ namespace SelbeMex.Tests
             Aparelho.Comando("push title=Outra body=Outra label=L7 id=p1");
 
             Assert.Contains("NOTIFICAÇÃO: Prova amanhã - Sala 101 (com imagem)", tela);
-            var mensagem = DbService.IniciarBanco().Table<Mensagem>().Single();
+            var mensagem = DbService.IniciarBanco().Table<Mensagem>().Single(m => m.MessageId == "p1");
             Assert.Equal(("Prova amanhã", "2020001", "L7", false), (mensagem.Titulo, mensagem.Matricula, mensagem.Label, mensagem.Lida));
             Assert.Single(Universidade.Servidor.Registros, r => r.StartsWith("mensagem L7 da matrícula 2020001: recebida") && !r.Contains("lida"));
+
+            var semImagem = Aparelho.Comando($"push title=Sem_imagem body=Texto image={Servidor}/imagens/nenhuma.png id=p5");
+            Assert.Contains("NOTIFICAÇÃO: Sem imagem - Texto", semImagem);
+            Assert.DoesNotContain("(com imagem)", semImagem);
+            Aparelho.Comando("push title=Simples body=Texto id=p6");
+            var simples = DbService.IniciarBanco().Table<Mensagem>().Single(m => m.MessageId == "p6");
+            Assert.Equal(("", "", ""), (simples.Url, simples.Imagem, simples.Label));
         }
 
         [Fact]
