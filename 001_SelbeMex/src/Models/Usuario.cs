@@ -27,12 +27,12 @@ namespace SelbeMex.Models
         public bool ParceiroAtivo { get; set; }
 
         /// <summary>
-        /// Matricula must be a numeric string that fits in int, or int.Parse throws. For example,
-        /// "12345" hashes to 12345.
+        /// A numeric Matricula that fits in int is its own hash: "12345" hashes to 12345. Any other
+        /// Matricula, or none, hashes to 0.
         /// </summary>
         public override int GetHashCode()
         {
-            return int.Parse(Matricula);
+            return int.TryParse(Matricula, out int hash) ? hash : 0;
         }
     }
 }

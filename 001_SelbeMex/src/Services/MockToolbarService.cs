@@ -42,7 +42,7 @@ namespace SelbeMex.Services
         {
             // Picks the theme. Every branch returns the same three shortcuts (wallet, credit,
             // scan), and each uses Positions 0, 1 and 2 exactly once.
-            switch(random.Next(1, 5))
+            switch(random.Next(1, 6))
             {
                 case 1:
                     return new List<Toolbar>()

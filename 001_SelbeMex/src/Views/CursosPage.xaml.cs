@@ -102,6 +102,8 @@ namespace SelbeMex.Views
                         // and CodCurso below.
                         SetFuncionalidadesMenuSession(funcionalidades);
 
+                        // Old features are cleared first, like the topics below.
+                        db.DeleteAll<FuncionalidadeMenu>();
                         foreach (var item in funcionalidades)
                         {
                             item.Matricula = cursoSelecionado.Matricula;
@@ -140,8 +142,8 @@ namespace SelbeMex.Views
                             Application.Current.Properties.Remove("funcionalidadesMenu");
                         }
 
-                        DisplayAlert("ERRO", "Favor efetue o login novamente.", "FECHAR");
                         Application.Current.MainPage = new LoginPage();
+                        Application.Current.MainPage.DisplayAlert("ERRO", "Favor efetue o login novamente.", "FECHAR");
                         return;
                     }
 

@@ -77,9 +77,8 @@ namespace SelbeMex.Views
                 LoadToolbar();
 
                 // Replaces the DashboardViewModel declared in XAML, so every binding on the page
-                // reads this page's properties. Banners and BannerFixos raise no change
-                // notification, so they are filled before this assignment for the bindings to pick
-                // up their values.
+                // reads this page's properties. BannerFixos raises no change notification, so it is
+                // filled before this assignment for the bindings to pick up its value.
                 this.BindingContext = this;
 
                 List<ParceirosResponse> parceiros = await GetListaParceiros(usuario.Matricula);
@@ -120,6 +119,7 @@ namespace SelbeMex.Views
                 // A new collection is created on every call, so an offline device or a failed
                 // request leaves the carousel empty rather than stale.
                 this.Banners = new ObservableCollection<Banner>();
+                OnPropertyChanged("Banners");
 
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {

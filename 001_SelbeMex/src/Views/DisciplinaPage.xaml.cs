@@ -126,19 +126,19 @@ namespace SelbeMex.Views
                     // The ranges do not overlap, so at most one block sets the bar. Example: 8
                     // gives width 60, colour f7c53d and the "Evite faltas" warning. Below 1 the
                     // bar keeps width 0 and no warning is shown.
-                    if (x.PercFaltas >= 1 && x.PercFaltas <= 4.9)
+                    if (x.PercFaltas >= 1 && x.PercFaltas < 5)
                     {
                         percentageFaltasM = 20;
                         percentageFaltasC = Color.YellowGreen;
                     }
-                    if (x.PercFaltas >= 5 && x.PercFaltas <= 12.9)
+                    if (x.PercFaltas >= 5 && x.PercFaltas < 13)
                     {
                         percentageFaltasM = 60;
                         percentageFaltasC = Color.FromHex("f7c53d");
                         percentageFaltasT = "Evite faltas nesta disciplina";
                         percentageFaltasIV = true;
                     }
-                    if (x.PercFaltas >= 13 && x.PercFaltas <= 24.9)
+                    if (x.PercFaltas >= 13 && x.PercFaltas < 25)
                     {
                         percentageFaltasM = 100;
                         percentageFaltasC = Color.Red;

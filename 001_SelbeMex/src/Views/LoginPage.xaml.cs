@@ -141,10 +141,12 @@ namespace SelbeMex.Views
             {
 
                 Console.Write(x.Message);
+                await DisplayAlert("ERRO", "Ocorreu um erro inesperado ao tentar efetuar o login, verifique seus dados, sua conexão e tente novamente.", "Fechar");
             }
             catch (Exception ex)
             {
                 Console.Write(ex.Message);
+                await DisplayAlert("ERRO", "Ocorreu um erro inesperado ao tentar efetuar o login, verifique seus dados, sua conexão e tente novamente.", "Fechar");
             }
 
         }

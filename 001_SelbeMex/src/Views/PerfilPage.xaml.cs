@@ -31,7 +31,7 @@ namespace SelbeMex.Views
         {
             try
             {
-                // Any exception, such as a null course record, is caught below and only logged,
+                // Any exception, such as a null course record, is caught below, logged and shown,
                 // leaving the labels blank.
                 base.OnAppearing();
 
@@ -58,6 +58,7 @@ namespace SelbeMex.Views
             catch (Exception e)
             {
                 Console.Write(e.Message);
+                DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
             }
          
         }
