@@ -58,7 +58,7 @@ namespace SelbeMex.Views
                     {
                         VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center,
                         FontSize = Xamarin.Forms.Device.GetNamedSize(Xamarin.Forms.NamedSize.Large, typeof(Xamarin.Forms.Label)),
-                        TextColor = new Xamarin.Forms.Color(0.003921568859368563, 0.2980392277240753, 0.5176470875740051, 1),
+                        TextColor = Xamarin.Forms.Color.FromHex("#014C84"),
                         VerticalOptions = Xamarin.Forms.LayoutOptions.Center,
                         HorizontalOptions = Xamarin.Forms.LayoutOptions.Center,
                         FontFamily = (string)Xamarin.Forms.Application.Current.Resources["BoldFont"],

@@ -8,7 +8,7 @@ namespace SelbeMex.Views
     {
         // Nessa página, exibe as seções com os horários das aulas
 
-        private sealed partial class br
+        private sealed partial class HorarioRowTemplate
         {
             /// <summary>
             /// Builds one row cell for the schedule list; every binding path resolves against the

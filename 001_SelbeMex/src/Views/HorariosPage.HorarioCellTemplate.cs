@@ -46,7 +46,7 @@ namespace SelbeMex.Views
                 {
                     VerticalTextAlignment = TextAlignment.Center,
                     FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
-                    TextColor = new Color(0.003921568859368563, 0.2980392277240753, 0.5176470875740051, 1.0),
+                    TextColor = Color.FromHex("#014C84"),
                     VerticalOptions = LayoutOptions.Center,
                     HorizontalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0.0, 0.0, 0.0, 20.0)

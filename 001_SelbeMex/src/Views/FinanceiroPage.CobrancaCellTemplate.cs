@@ -109,7 +109,7 @@ namespace SelbeMex.Views
 					getter3_1.Path = "DtVencimento";
 					__Label3.SetBinding(global::Xamarin.Forms.Label.TextProperty, getter3_1);
 				}
-				__Label3.SetValue(global::Xamarin.Forms.Label.TextColorProperty, new global::Xamarin.Forms.Color(0.20000000298023224, 0.24705882370471954, 0.30980393290519714, 1.0));
+				__Label3.SetValue(global::Xamarin.Forms.Label.TextColorProperty, CorTitulo);
 				__Label3.FontFamily = (string)GetResource("FontBold");
 				__Label3.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, 14d);
 				__Label3.SetValue(global::Xamarin.Forms.View.HorizontalOptionsProperty, global::Xamarin.Forms.LayoutOptions.Center);
@@ -412,7 +412,7 @@ namespace SelbeMex.Views
 				__Label9.SetValue(global::Xamarin.Forms.Grid.RowProperty, 4);
 				__Label9.SetValue(global::Xamarin.Forms.Grid.ColumnSpanProperty, 2);
 				__Label9.FontFamily = (string)GetResource("FontBold");
-				__Label9.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, new global::Xamarin.Forms.Color(0.20000000298023224, 0.24705882370471954, 0.30980393290519714, 1.0));
+				__Label9.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, CorTitulo);
 				__Label9.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 				__Label9.SetValue(global::Xamarin.Forms.Label.FontAttributesProperty, new global::Xamarin.Forms.FontAttributesConverter().ConvertFromInvariantString ("Bold"));
 				__Label9.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, global::Xamarin.Forms.Device.GetNamedSize(global::Xamarin.Forms.NamedSize.Medium, typeof(global::Xamarin.Forms.Label)));
@@ -425,7 +425,7 @@ namespace SelbeMex.Views
 					// values sent agree.
 					global::Xamarin.Forms.Span __Span2 = new global::Xamarin.Forms.Span();
 					__Span2.SetValue(global::Xamarin.Forms.Span.TextProperty, "(+)");
-					__Span2.SetValue(global::Xamarin.Forms.Span.TextColorProperty, new global::Xamarin.Forms.Color(0.0, 0.8666666746139526, 1.0, 1.0));
+					__Span2.SetValue(global::Xamarin.Forms.Span.TextColorProperty, CorSinal);
 					global::Xamarin.Forms.Span __Span3 = new global::Xamarin.Forms.Span();
 					__Span3.SetValue(global::Xamarin.Forms.Span.TextProperty, " ");
 					global::Xamarin.Forms.Span __Span4 = new global::Xamarin.Forms.Span();
@@ -458,7 +458,7 @@ namespace SelbeMex.Views
 				__Label11.SetValue(global::Xamarin.Forms.Grid.RowProperty, 6);
 				__Label11.SetValue(global::Xamarin.Forms.Grid.ColumnSpanProperty, 2);
 				__Label11.FontFamily = (string)GetResource("FontBold");
-				__Label11.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, new global::Xamarin.Forms.Color(0.20000000298023224, 0.24705882370471954, 0.30980393290519714, 1.0));
+				__Label11.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, CorTitulo);
 				__Label11.SetValue(global::Xamarin.Forms.Label.TextColorProperty, global::Xamarin.Forms.Color.White);
 				__Label11.SetValue(global::Xamarin.Forms.Label.FontAttributesProperty, new global::Xamarin.Forms.FontAttributesConverter().ConvertFromInvariantString ("Bold"));
 				__Label11.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, global::Xamarin.Forms.Device.GetNamedSize(global::Xamarin.Forms.NamedSize.Medium, typeof(global::Xamarin.Forms.Label)));
@@ -472,7 +472,7 @@ namespace SelbeMex.Views
 						getter5_1.Path = "Sinal";
 						__Span5.SetBinding(global::Xamarin.Forms.Span.TextProperty, getter5_1);
 					}
-					__Span5.SetValue(global::Xamarin.Forms.Span.TextColorProperty, new global::Xamarin.Forms.Color(0.0, 0.8666666746139526, 1.0, 1.0));
+					__Span5.SetValue(global::Xamarin.Forms.Span.TextColorProperty, CorSinal);
 					global::Xamarin.Forms.Span __Span6 = new global::Xamarin.Forms.Span();
 					__Span6.SetValue(global::Xamarin.Forms.Span.TextProperty, " ");
 					global::Xamarin.Forms.Span __Span7 = new global::Xamarin.Forms.Span();
@@ -502,14 +502,14 @@ namespace SelbeMex.Views
 				__Label13.SetValue(global::Xamarin.Forms.Grid.RowProperty, 8);
 				__Label13.SetValue(global::Xamarin.Forms.Grid.ColumnSpanProperty, 2);
 				__Label13.FontFamily = (string)GetResource("FontBold");
-				__Label13.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, new global::Xamarin.Forms.Color(0.20000000298023224, 0.24705882370471954, 0.30980393290519714, 1.0));
+				__Label13.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, CorTitulo);
 				__Label13.SetValue(global::Xamarin.Forms.Label.FontAttributesProperty, new global::Xamarin.Forms.FontAttributesConverter().ConvertFromInvariantString ("Bold"));
 				__Label13.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, global::Xamarin.Forms.Device.GetNamedSize(global::Xamarin.Forms.NamedSize.Medium, typeof(global::Xamarin.Forms.Label)));
 				__Label13.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString ("Center"));
 				{
 					global::Xamarin.Forms.Span __Span8 = new global::Xamarin.Forms.Span();
 					__Span8.SetValue(global::Xamarin.Forms.Span.TextProperty, "(-)");
-					__Span8.SetValue(global::Xamarin.Forms.Span.TextColorProperty, new global::Xamarin.Forms.Color(0.0, 0.8666666746139526, 1.0, 1.0));
+					__Span8.SetValue(global::Xamarin.Forms.Span.TextColorProperty, CorSinal);
 					global::Xamarin.Forms.Span __Span9 = new global::Xamarin.Forms.Span();
 					__Span9.SetValue(global::Xamarin.Forms.Span.TextProperty, " ");
 					global::Xamarin.Forms.Span __Span10 = new global::Xamarin.Forms.Span();
@@ -540,14 +540,14 @@ namespace SelbeMex.Views
 				__Label15.SetValue(global::Xamarin.Forms.Grid.RowProperty, 10);
 				__Label15.SetValue(global::Xamarin.Forms.Grid.ColumnSpanProperty, 2);
 				__Label15.FontFamily = (string)GetResource("FontBold");
-				__Label15.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, new global::Xamarin.Forms.Color(0.20000000298023224, 0.24705882370471954, 0.30980393290519714, 1.0));
+				__Label15.SetValue(global::Xamarin.Forms.VisualElement.BackgroundColorProperty, CorTitulo);
 				__Label15.SetValue(global::Xamarin.Forms.Label.FontAttributesProperty, new global::Xamarin.Forms.FontAttributesConverter().ConvertFromInvariantString ("Bold"));
 				__Label15.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, global::Xamarin.Forms.Device.GetNamedSize(global::Xamarin.Forms.NamedSize.Medium, typeof(global::Xamarin.Forms.Label)));
 				__Label15.SetValue(global::Xamarin.Forms.Label.HorizontalTextAlignmentProperty, new global::Xamarin.Forms.TextAlignmentConverter().ConvertFromInvariantString ("Center"));
 				{
 					global::Xamarin.Forms.Span __Span11 = new global::Xamarin.Forms.Span();
 					__Span11.SetValue(global::Xamarin.Forms.Span.TextProperty, "(=)");
-					__Span11.SetValue(global::Xamarin.Forms.Span.TextColorProperty, new global::Xamarin.Forms.Color(0.0, 0.8666666746139526, 1.0, 1.0));
+					__Span11.SetValue(global::Xamarin.Forms.Span.TextColorProperty, CorSinal);
 					global::Xamarin.Forms.Span __Span12 = new global::Xamarin.Forms.Span();
 					__Span12.SetValue(global::Xamarin.Forms.Span.TextProperty, " ");
 					global::Xamarin.Forms.Span __Span13 = new global::Xamarin.Forms.Span();
@@ -573,7 +573,7 @@ namespace SelbeMex.Views
 				__Label16.FontFamily = (string)GetResource("FontBold");
 				__Label16.SetValue(global::Xamarin.Forms.Label.FontSizeProperty, global::Xamarin.Forms.Device.GetNamedSize(global::Xamarin.Forms.NamedSize.Large, typeof(global::Xamarin.Forms.Label)));
 				__Label16.SetValue(global::Xamarin.Forms.Label.FontAttributesProperty, new global::Xamarin.Forms.FontAttributesConverter().ConvertFromInvariantString ("Bold"));
-				__Label16.SetValue(global::Xamarin.Forms.Label.TextColorProperty, new global::Xamarin.Forms.Color(0.20000000298023224, 0.24705882370471954, 0.30980393290519714, 1.0));
+				__Label16.SetValue(global::Xamarin.Forms.Label.TextColorProperty, CorTitulo);
 				__Grid2.Children.Add(__Label16);
 				global::Xamarin.Forms.BoxView __BoxView2 = new global::Xamarin.Forms.BoxView();
 				__BoxView2.SetValue(global::Xamarin.Forms.Grid.RowProperty, 12);
