@@ -175,7 +175,7 @@ namespace SelbeMex.Droid
 
                 // Notification channels exist only from API 26. Below that, the builder is created
                 // without a channel id.
-                if ((int)Build.VERSION.SdkInt >= 26)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
 
                     NotificationChannel channel =
@@ -344,7 +344,6 @@ namespace SelbeMex.Droid
                                                         .SetColor((int)Color.LightYellow)
                                                         .SetContentIntent(pending); ;
 
-                        var notificationManagerCompat = NotificationManagerCompat.From(this);
                         // Every notification from this method reuses NOTIFICATION_ID, so a new
                         // message replaces the one shown before.
                         notificationManager.Notify(MainActivity.NOTIFICATION_ID, notificationBuilder.Build());
@@ -361,7 +360,6 @@ namespace SelbeMex.Droid
                                                        .SetColor((int)Color.LightYellow)
                                                        .SetContentIntent(pending);
 
-                        var notificationManagerCompat = NotificationManagerCompat.From(this);
                         notificationManager.Notify(MainActivity.NOTIFICATION_ID, notificationBuilder.Build());
                     }
                     else
@@ -376,7 +374,6 @@ namespace SelbeMex.Droid
                                                         .SetColor((int)Color.LightYellow)
                                                         .SetContentIntent(pending); ;
 
-                        var notificationManagerCompat = NotificationManagerCompat.From(this);
                         notificationManager.Notify(MainActivity.NOTIFICATION_ID, notificationBuilder.Build());
                     }
 
@@ -392,7 +389,6 @@ namespace SelbeMex.Droid
                                                     .SetColor((int)Color.Red)
                                                     .SetContentIntent(pending); ;
 
-                    var notificationManagerCompat = NotificationManagerCompat.From(this);
                     notificationManager.Notify(MainActivity.NOTIFICATION_ID, notificationBuilder.Build());
                 }
 
@@ -409,8 +405,6 @@ namespace SelbeMex.Droid
         // because the message has not been opened yet.
         private async Task<MensagemResponse> ResponseReceiveMessage(Mensagem mensagem)
         {
-            var result = new MensagemResponse();
-
             MensagemRequest mensagemRequest = new MensagemRequest();
 
             mensagemRequest.Label = mensagem.Label;
@@ -418,11 +412,7 @@ namespace SelbeMex.Droid
             mensagemRequest.DataHoraRecebido = DateTime.Now;
             mensagemRequest.DataHoraLeitura = null;
             
-            var mensagemResponse = await MessageService.RespostaRecebimento(mensagemRequest);
-
-            result = mensagemResponse;
-
-            return result;
+            return await MessageService.RespostaRecebimento(mensagemRequest);
         }
 
         // Download runs synchronously on the calling thread. Returns null for an empty body or for

@@ -305,11 +305,6 @@ namespace Android.Support.V4.App
             }
         }
     }
-
-    public class NotificationManagerCompat
-    {
-        public static NotificationManagerCompat From(Android.Content.Context context) => new NotificationManagerCompat();
-    }
 }
 
 namespace Java.Lang

@@ -65,9 +65,9 @@ namespace SelbeMex.Util
                 {
                     // If the stored value is not a UserSession, the as cast gives null and the
                     // query below throws, which also returns null.
-                    var curse_logged = (Xamarin.Forms.Application.Current.Properties["cursoLogado"]) as UserSession;
+                    var cursoLogado = (Xamarin.Forms.Application.Current.Properties["cursoLogado"]) as UserSession;
 
-                    curso = db.Table<CursoAluno>().Where(x => x.Matricula == curse_logged.Matricula && x.CodCurso == curse_logged.CodCurso && x.CodCampus == curse_logged.CodCampus).FirstOrDefault();
+                    curso = db.Table<CursoAluno>().Where(x => x.Matricula == cursoLogado.Matricula && x.CodCurso == cursoLogado.CodCurso && x.CodCampus == cursoLogado.CodCampus).FirstOrDefault();
                 }
 
                 return curso;

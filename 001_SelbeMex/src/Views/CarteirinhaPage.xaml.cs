@@ -52,8 +52,7 @@ namespace SelbeMex.Views
                     FontSize = Device.GetNamedSize(NamedSize.Header, typeof(Label))
                 });
 
-                var titleView = stackLayout;
-                NavigationPage.SetTitleView(this, titleView);
+                NavigationPage.SetTitleView(this, stackLayout);
 
                 // This requires the "usuarioLogado" application property to hold a Usuario. The
                 // locally stored user with the same Matricula is preferred, and the session object

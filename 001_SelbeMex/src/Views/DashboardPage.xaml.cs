@@ -130,7 +130,7 @@ namespace SelbeMex.Views
                     HttpClient client = new HttpClient();
                     var post = JsonConvert.SerializeObject(new BannerRequest { matricula = currentUser.Matricula });
 
-                    var httpCursoContent = new StringContent(post, Encoding.UTF8, "application/json");
+                    var httpBannerContent = new StringContent(post, Encoding.UTF8, "application/json");
                     responseServices = string.Empty;
 
                     // Falls back to the cached response and then to the service, because this
@@ -146,16 +146,16 @@ namespace SelbeMex.Views
                             response = await Task.Run(async () => await toolbox.VerificaStarApp().ConfigureAwait(false));
 
                     string url = response.url + "/api/ListaBanner";
-                    var HttpCursogResponse = await client.PostAsync(url, httpCursoContent);
+                    var httpResponse = await client.PostAsync(url, httpBannerContent);
 
                     // On a non-success status the carousel stays empty after the alert.
-                    if (!HttpCursogResponse.IsSuccessStatusCode)
+                    if (!httpResponse.IsSuccessStatusCode)
                     {
                         await this.DisplayAlert("ERRO", "Erro ao carregar banners, dê um feedback por favor.", "Fechar");
                         return;
                     }
 
-                    responseServices = await HttpCursogResponse.Content.ReadAsStringAsync();
+                    responseServices = await httpResponse.Content.ReadAsStringAsync();
 
                     BannerResponse bannerResponse = new BannerResponse();
                     bannerResponse.Banners = JsonConvert.DeserializeObject<List<Banner>>(responseServices);
@@ -310,16 +310,16 @@ namespace SelbeMex.Views
                 // the base ends in "/".
                 client.BaseAddress = new Uri(response.url + "/api/");
                 string url = "ListaParceiros";
-                var HttpCursogResponse = await client.PostAsync(url, httpContent);
+                var httpResponse = await client.PostAsync(url, httpContent);
 
-                if (!HttpCursogResponse.IsSuccessStatusCode)
+                if (!httpResponse.IsSuccessStatusCode)
                 {
                     await DisplayAlert("ERRO", "Erro de conexão, favor tente mais tarde.", "Fechar");
                     return new List<ParceirosResponse>();
                 }
                 else
                 {
-                    resposta = await HttpCursogResponse.Content.ReadAsStringAsync();
+                    resposta = await httpResponse.Content.ReadAsStringAsync();
                     List<ParceirosResponse> listaParceiros = new List<ParceirosResponse>();
                     listaParceiros = JsonConvert.DeserializeObject<List<ParceirosResponse>>(resposta);
 

@@ -80,15 +80,13 @@ namespace SelbeMex.Views
                     mensagem.Lida = true;
                 }
             }
-            catch (NullReferenceException nullref)
+            catch (NullReferenceException)
             {
-                _ = nullref;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
-            catch (Exception erro)
+            catch (Exception)
             {
-                _ = erro;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
@@ -106,9 +104,8 @@ namespace SelbeMex.Views
             {
                 await Browser.OpenAsync(new Uri(uri), BrowserLaunchMode.SystemPreferred);
             }
-            catch (UriFormatException erro)
+            catch (UriFormatException)
             {
-                _ = erro;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
             }
         }
@@ -127,15 +124,13 @@ namespace SelbeMex.Views
                 await DisplayAlert("Mensagem", "Mensagem excuída com sucesso!", "Fechar");
                 await Navigation.PopAsync();
             }
-            catch (NullReferenceException nullref)
+            catch (NullReferenceException)
             {
-                _ = nullref;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
-            catch (Exception erro)
+            catch (Exception)
             {
-                _ = erro;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
@@ -145,8 +140,6 @@ namespace SelbeMex.Views
         {
             try
             {
-                var responseService = new MensagemResponse();
-
                 var request = new MensagemRequest()
                 {
                     Label = mensagem.Label,
@@ -155,21 +148,17 @@ namespace SelbeMex.Views
                     DataHoraLeitura = DateTime.Now
                 };
 
-                responseService = await MessageService.RespostaRecebimento(request);
-
-                return responseService;
+                return await MessageService.RespostaRecebimento(request);
             }
-            catch (NullReferenceException nullref)
+            catch (NullReferenceException)
             {
-                _ = nullref;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
                 // Callers get null on any failure. By then the page has already been popped.
                 return null;
             }
-            catch (Exception erro)
+            catch (Exception)
             {
-                _ = erro;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
                 return null;
@@ -191,16 +180,14 @@ namespace SelbeMex.Views
                     await Application.Current.MainPage.Navigation.PopAsync();
                 }
             }
-            catch (NullReferenceException nullref)
+            catch (NullReferenceException)
             {
-                _ = nullref;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
 
             }
-            catch (Exception erro)
+            catch (Exception)
             {
-                _ = erro;
                 await DisplayAlert("Ops..", "Ocorreu um erro na leitura dos dados.", "Fechar");
                 await Application.Current.MainPage.Navigation.PopAsync();
             }
