@@ -58,12 +58,9 @@ namespace SelbeMex.Services
                     return null;
                 }
 
-                var response2 = await httpResponse.Content.ReadAsStringAsync();
-                var mensagemResposta = new MensagemResponse();
+                var responseString = await httpResponse.Content.ReadAsStringAsync();
 
-                mensagemResposta = JsonConvert.DeserializeObject<MensagemResponse>(response2);
-
-                return mensagemResposta;
+                return JsonConvert.DeserializeObject<MensagemResponse>(responseString);
             }
             catch (Exception e)
             {

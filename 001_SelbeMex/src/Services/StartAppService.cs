@@ -77,11 +77,7 @@ namespace SelbeMex.Services
                 }
 
                 var response = await httpResponse.Content.ReadAsStringAsync();
-                var startResponse = new StartAppResponse();
-
-                startResponse = JsonConvert.DeserializeObject<StartAppResponse>(response);
-
-                return startResponse;
+                return JsonConvert.DeserializeObject<StartAppResponse>(response);
             }
             catch (NullReferenceException e)
             {

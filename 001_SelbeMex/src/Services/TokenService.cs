@@ -64,8 +64,7 @@ namespace SelbeMex.Services
                 if (result.IsSuccessStatusCode)
                 {
                     var content = await result.Content.ReadAsStringAsync();
-                    var objToken = new TokenResponse();
-                    objToken = JsonConvert.DeserializeObject<TokenResponse>(content);
+                    var objToken = JsonConvert.DeserializeObject<TokenResponse>(content);
                     // If the body has no access_token key this returns "". A body of "null"
                     // throws here and ends in the catch below.
                     return objToken.access_token ?? string.Empty;

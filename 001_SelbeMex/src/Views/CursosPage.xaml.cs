@@ -33,22 +33,22 @@ namespace SelbeMex.Views
 
             foreach (var curso in _cursos)
             {
-                var curse = new CursoAluno();
+                var cursoAluno = new CursoAluno();
 
-                curse.Matricula = curso.Matricula;
-                curse.CodAluno = curso.CodAluno;
-                curse.CodCurso = curso.CodCurso;
-                curse.CodEscola = curso.CodEscola;
-                curse.CodCampus = curso.CodCampus;
-                curse.Curso = curso.Curso;
-                curse.Campus = curso.Campus;
-                curse.CodCurriculo = curso.CodCurriculo;
-                curse.CodTurno = curso.CodTurno;
-                curse.Turno = curso.Turno;
-                curse.CodStatus = curso.CodStatus;
-                curse.LoginApp = curso.LoginApp;
+                cursoAluno.Matricula = curso.Matricula;
+                cursoAluno.CodAluno = curso.CodAluno;
+                cursoAluno.CodCurso = curso.CodCurso;
+                cursoAluno.CodEscola = curso.CodEscola;
+                cursoAluno.CodCampus = curso.CodCampus;
+                cursoAluno.Curso = curso.Curso;
+                cursoAluno.Campus = curso.Campus;
+                cursoAluno.CodCurriculo = curso.CodCurriculo;
+                cursoAluno.CodTurno = curso.CodTurno;
+                cursoAluno.Turno = curso.Turno;
+                cursoAluno.CodStatus = curso.CodStatus;
+                cursoAluno.LoginApp = curso.LoginApp;
 
-                listCursos.Add(curse);
+                listCursos.Add(cursoAluno);
             }
 
             InitializeComponent();
@@ -203,17 +203,17 @@ namespace SelbeMex.Views
 
         private void GeraLogCurso(CursoAluno curso)
         {
-            var cursoAluno = new LogSession();
+            var logSession = new LogSession();
 
-            cursoAluno.Id = curso.Id;
-            cursoAluno.Matricula = curso.Matricula;
-            cursoAluno.CodCurso = curso.CodCurso;
-            cursoAluno.CodCampus = curso.CodCampus;
-            cursoAluno.CodEscola = curso.CodEscola;
+            logSession.Id = curso.Id;
+            logSession.Matricula = curso.Matricula;
+            logSession.CodCurso = curso.CodCurso;
+            logSession.CodCampus = curso.CodCampus;
+            logSession.CodEscola = curso.CodEscola;
             // Local device time.
-            cursoAluno.dataLogin = DateTime.Now;
+            logSession.dataLogin = DateTime.Now;
 
-            db.Insert(cursoAluno);
+            db.Insert(logSession);
         }
 
         private void SetUserSession(CursoAluno curso)

@@ -320,10 +320,7 @@ namespace SelbeMex.Views
                 else
                 {
                     resposta = await httpResponse.Content.ReadAsStringAsync();
-                    List<ParceirosResponse> listaParceiros = new List<ParceirosResponse>();
-                    listaParceiros = JsonConvert.DeserializeObject<List<ParceirosResponse>>(resposta);
-
-                    return listaParceiros;
+                    return JsonConvert.DeserializeObject<List<ParceirosResponse>>(resposta);
                 }
             }
             catch (NullReferenceException ex)

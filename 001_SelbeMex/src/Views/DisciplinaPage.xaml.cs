@@ -57,12 +57,10 @@ namespace SelbeMex.Views
             AccordionViewModel avm = new AccordionViewModel(await this.GetDisciplinas());
 
 
-            var rec1 = new StackLayout
+            this.Content = new StackLayout
             {
                 Children = { avm }
             };
-
-            this.Content = rec1;
         }
 
         #endregion
@@ -259,7 +257,7 @@ namespace SelbeMex.Views
 
                     Color cor = Color.FromHex("dddddd");
                     Color corFont = Color.Black;
-                    AccordionSource avm = new AccordionSource
+                    AccordionSource accordionSource = new AccordionSource
                     {
                         HeaderText = x.Disciplina,
                         HeaderTextColor = corFont,
@@ -267,7 +265,7 @@ namespace SelbeMex.Views
                         ContentItems = grid
                     };
 
-                    vResult.Add(avm);
+                    vResult.Add(accordionSource);
                 }
 
                 // The accordions are sorted by course name after they are built, so the service's

@@ -48,18 +48,18 @@ namespace SelbeMex.Views
 
                 // A cached StartAppResponse is reused so the server base URL is not fetched again;
                 // only when absent is the startup call made.
-                if ((Xamarin.Forms.Application.Current.Properties).ContainsKey("startAppResponse"))
-                    response = (Xamarin.Forms.Application.Current.Properties)["startAppResponse"] as StartAppResponse;
+                if (Xamarin.Forms.Application.Current.Properties.ContainsKey("startAppResponse"))
+                    response = Xamarin.Forms.Application.Current.Properties["startAppResponse"] as StartAppResponse;
                 else response = await toolbox.VerificaStarApp();
 
-                var parcerios = await GetListaParceiros(user.Matricula);
+                var listaParceiros = await GetListaParceiros(user.Matricula);
                 // Null means GetListaParceiros already showed an alert and popped the page, so
                 // nothing more is done here.
-                if (parcerios == null) return;
+                if (listaParceiros == null) return;
 
                 // Rows are shown in ascending Posicao order, not the order the server returned
                 // them.
-                parceiros.ItemsSource = parcerios.OrderBy(x => x.Posicao);
+                parceiros.ItemsSource = listaParceiros.OrderBy(x => x.Posicao);
             }
             catch (NullReferenceException ex)
             {

@@ -271,11 +271,10 @@ namespace SelbeMex.Views
                             db.DeleteAll<TopicosPorAlunoCurso>();
                             db.Insert(topicos);
 
-                            var cursoBanco = new CursoAluno();
                             // The course is looked up by the user's enrolment number. A course row
                             // is inserted only if none exists yet, but a login log is written
                             // either way.
-                            cursoBanco = db.Table<CursoAluno>().Where(x => x.Matricula == user.Matricula).FirstOrDefault();
+                            var cursoBanco = db.Table<CursoAluno>().Where(x => x.Matricula == user.Matricula).FirstOrDefault();
 
                             if (cursoBanco == null)
                             {
